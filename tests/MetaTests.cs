@@ -39,6 +39,13 @@ namespace GarsaRex.Tests {
          Assert.Contains ( "<meta property=\"og:url\" content=\"http://localhost/?a=1&amp;b=2\" />", html );
       }
 
+      [Fact]
+      public void RendersTheTypesOwnPropertiesUnderTheirNamespace () {
+         string html = Run ( true, "title=t", "type=video.movie", "image=i", "url=u", "video:url=v", "video:director=d" );
+         Assert.Contains ( "<meta property=\"og:video:url\" content=\"v\" />", html );
+         Assert.Contains ( "<meta property=\"video:director\" content=\"d\" />", html );
+      }
+
       [Theory]
       [InlineData ( "video.movie", "video" )]
       [InlineData ( "website", "website" )]

@@ -145,11 +145,11 @@ namespace GarsaRex.Web.OpenGraph {
             throw new ArgumentNullException ( "property" );
          if ( Content == null )
             throw new ArgumentNullException ( "content" );
-         // Only the content is escaped. The property is written as it was given, with "og:" added
-         // in front.
+         // Only the content is escaped. The shared names get "og:" in front; a name of the type's own
+         // list already carries its namespace prefix, such as "video:director".
          string content = Content.EncodeXmlEntities ();
          writer.WriteBeginTag ( "meta" );
-         writer.WriteAttribute ( "property", "og:" + this.Property );
+         writer.WriteAttribute ( "property", Types [ Mandatory ].Concat ( Types [ Optional ]).Contains ( this.Property ) ? "og:" + this.Property : this.Property );
          writer.WriteAttribute ( "content", content );
          writer.Write ( " />" );
       }
