@@ -46,7 +46,7 @@ namespace GarsaRex.Web.OpenGraph {
 
          // The root <html> element is found only if it is a server control; otherwise it is not in
          // the control tree.
-         var html = FindHead ( Page );
+         var html = FindHtml ( Page );
          if ( html == null )
             throw new InvalidOperationException ( "In order to use the " + this.GetType ().FullName + " control, add the runat=\"server\" attribute to the root <html> element." );
 
@@ -104,15 +104,15 @@ namespace GarsaRex.Web.OpenGraph {
       /// <summary>
       /// Locates the &lt;html&gt; tag among the descendants of a control.
       /// </summary>
-      private static HtmlControl FindHead ( Control control ) {
+      private static HtmlControl FindHtml ( Control control ) {
          // Searches depth-first in child order and returns the first "html" match.
-         foreach ( Control control2 in control.Controls ) {
-            var head = control2 as HtmlControl;
-            if ( head != null && head.TagName == "html" )
-               return head;
-            head = FindHead ( control2 );
-            if ( head != null )
-               return head;
+         foreach ( Control child in control.Controls ) {
+            var html = child as HtmlControl;
+            if ( html != null && html.TagName == "html" )
+               return html;
+            html = FindHtml ( child );
+            if ( html != null )
+               return html;
          }
          return null;
       }
