@@ -95,10 +95,7 @@ namespace GarsaRex.Web.OpenGraph {
       private Meta FindMeta ( string property ) {
          // SingleOrDefault throws if two sibling tags declare the same property. The mandatory and
          // "type" lookups therefore also reject duplicates.
-         return this.Parent.Controls.Cast <Control> ().Select ( c => new {
-            control = c,
-            meta = c as Meta
-         }).Where ( c => c.meta != null && c.meta.Property == property ).Select ( c => c.meta ).SingleOrDefault ();
+         return this.Parent.Controls.OfType <Meta> ().Where ( meta => meta.Property == property ).SingleOrDefault ();
       }
 
       /// <summary>
